@@ -8,6 +8,11 @@ public static class WebPrntDecoder
     private const byte Esc = 0x1B;
     private const byte Gs = 0x1D;
 
+    static WebPrntDecoder()
+    {
+        Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+    }
+
     public static byte[] Decode(string fragment)
     {
         var output = new List<byte> { Esc, 0x40 };
