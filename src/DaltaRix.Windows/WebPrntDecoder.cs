@@ -68,6 +68,7 @@ public static class WebPrntDecoder
     {
         return value?.Equals("true", StringComparison.OrdinalIgnoreCase) == true;
     }
+
     private static int ParseInt(string? value, int fallback)
     {
         return int.TryParse(value, out var parsed) ? parsed : fallback;
